@@ -42,9 +42,7 @@ namespace CryptoGen
 			string lastname = args[4];
 			string company = args[5];
 
-			string subscriptionEnds;
-			System.DateTime tmpDateTime = System.DateTime.Parse(args[6]);
-			subscriptionEnds = tmpDateTime.ToString("yyyy-MM-dd");
+			string subscriptionEnds = System.DateTime.Parse(args[6]).ToString("yyyy-MM-dd");
 
 			int codes = Convert.ToInt32(args[7]);
 
